@@ -30,11 +30,20 @@ A button works only while it is on screen, that is while its menu is open.";
     public static void Main(string[] args)
     {
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-        Scene scene = Scene.Build();
         Console.WriteLine("Tomo: type help for the commands.");
-        Host.Frame(FrameTime);
+        Scene scene = Start();
         for (string line; !Host.Quit && (line = Console.ReadLine()) != null;)
             Run(scene, line);
+    }
+
+    /// <summary>
+    /// Builds the scene and runs its first frame.
+    /// </summary>
+    public static Scene Start()
+    {
+        Scene scene = Scene.Build();
+        Host.Frame(FrameTime);
+        return scene;
     }
 
     public static void Run(Scene scene, string line)

@@ -448,7 +448,7 @@ namespace UnityEngine
         internal static readonly List<(string folder, Object asset)> assets = new();
 
         public static T[] LoadAll<T>(string path) where T : Object =>
-            assets.Where(a => a.folder == path || a.folder.StartsWith(path + "/")).Select(a => a.asset).OfType<T>().ToArray();
+            assets.Where(a => path == "" || a.folder == path || a.folder.StartsWith(path + "/")).Select(a => a.asset).OfType<T>().ToArray();
     }
 
     public static class Application
