@@ -27,8 +27,7 @@ public class EventManager : ScriptableObject
 	public delegate void BoolEvent(bool value);
 
 	/// <summary>
-	/// Saved and restored by FileSerializer's settings methods. These must stay within 0–999 to
-	/// round-trip.
+	/// Saved and restored by FileSerializer's settings methods, whole numbers of any sign.
 	/// </summary>
 	public int currentRoom;
 	public int currentBackground;

@@ -70,6 +70,12 @@ public static class FileSerializer
         TomoStats read = new();
         string[] lines = File.ReadAllLines(_path + "/" + name + ".tomo");
 
+        if (lines.Length == 0)
+        {
+            read.unassigned = true;
+            return read;
+        }
+
         // modifier skips the tag and modifier1 is the field width. For example, "spd:042" gives
         // Substring(4, 3) = "042", which parses to 42.
         int modifier = 4;
@@ -94,9 +100,6 @@ public static class FileSerializer
         read.eyesIndex = int.Parse(lines[11].Substring(modifier, modifier1));
         read.mouthIndex = int.Parse(lines[12].Substring(modifier, modifier1));
         read.flowerIndex = int.Parse(lines[13].Substring(modifier, modifier1));
-
-        if (lines.Length == 0)
-            read.unassigned = true;
 
         return read;
     }
@@ -135,10 +138,9 @@ public static class FileSerializer
             return;
 
         int modifier = 4;
-        int modifier1 = 3;
 
-        events.currentHat = int.Parse(lines[0].Substring(modifier, modifier1));
-        events.currentRoom = int.Parse(lines[1].Substring(modifier, modifier1));
-        events.currentBackground = int.Parse(lines[2].Substring(modifier, modifier1));
+        events.currentHat = int.Parse(lines[0].Substring(modifier));
+        events.currentRoom = int.Parse(lines[1].Substring(modifier));
+        events.currentBackground = int.Parse(lines[2].Substring(modifier));
     }
 }
