@@ -176,14 +176,6 @@ namespace UnityEngine
                 }
         }
 
-        internal static void EnabledChanged(MonoBehaviour m)
-        {
-            if (m.enabled)
-                Wake(m);
-            else
-                Sleep(m);
-        }
-
         internal static void Destroy(Object obj, float t)
         {
             if (!ReferenceEquals(obj, null))
@@ -390,13 +382,11 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
 
         internal static void Step(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             realtimeSinceStartup += dt;
@@ -405,7 +395,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
+            deltaTime = time = realtimeSinceStartup = 0f;
         }
     }
 

@@ -22,9 +22,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object => Host.Clone(original, null, null, Quaternion.identity);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Clone(original, parent, null, Quaternion.identity);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.Clone(original, null, position, rotation);
         public static void Destroy(Object obj, float t = 0f) => Host.Destroy(obj, t);
@@ -107,16 +105,7 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set
-            {
-                m_Enabled = value;
-                if (this is MonoBehaviour m)
-                    Host.EnabledChanged(m);
-            }
-        }
+        public bool enabled => m_Enabled;
     }
 
     public class MonoBehaviour : Behaviour
