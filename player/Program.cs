@@ -131,7 +131,9 @@ A button works only while it is on screen, that is while its menu is open.";
     {
         if (!g.activeInHierarchy)
             return;
-        Console.WriteLine($"{indent}{g.name} {g.transform.position}{string.Concat(g.GetComponents<Component>().Select(Describe))}");
+        Vector3 turn = g.transform.rotation.eulerAngles;
+        string turned = turn.magnitude > 0.01f ? " turned " + turn : "";
+        Console.WriteLine($"{indent}{g.name} {g.transform.position}{turned}{string.Concat(g.GetComponents<Component>().Select(Describe))}");
         for (int i = 0; i < g.transform.childCount; i++)
             Show(g.transform.GetChild(i).gameObject, indent + "  ");
     }

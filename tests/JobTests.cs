@@ -214,8 +214,8 @@ public class JobTests : GameTest
         Run("wait 0.1");
         Assert.NotNull(Find("SystemWindow"));
 
-        Run("mouse 200 520", "press", "mouse 300 500", "release");
-        Assert.Equal("(300.00, 380.00, 0.00)", Position("SystemWindow"));
+        Run("mouse 200 620", "press", "mouse 300 600", "release");
+        Assert.Equal("(300.00, 480.00, 0.00)", Position("SystemWindow"));
         Run("press", "mouse -500 2000", "release");
         Assert.Equal("(100.00, 705.00, 0.00)", Position("SystemWindow"));
 
@@ -251,7 +251,7 @@ public class JobTests : GameTest
         Assert.NotEqual(0f, Find("Frog").transform.rotation.eulerAngles.y);
         Assert.True(Get<Camera>("FrogCamera").fieldOfView > 60f);
         Assert.Equal("trigger", Get<Animator>("FrogRoom").parameters["spin"]);
-        Assert.NotEqual("(420.00, 420.00, 0.00)", Position("FrogPreview"));
+        Assert.NotEqual("(640.00, 240.00, 0.00)", Position("FrogPreview"));
 
         Run("wait 10");
         Assert.Equal(0f, slider.value);
