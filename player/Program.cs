@@ -33,7 +33,16 @@ A button works only while it is on screen, that is while its menu is open.";
         Console.WriteLine("Tomo: type help for the commands.");
         Scene scene = Start();
         for (string line; !Host.Quit && (line = Console.ReadLine()) != null;)
-            Run(scene, line);
+        {
+            try
+            {
+                Run(scene, line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine($"not understood: {line} (type help)");
+            }
+        }
     }
 
     /// <summary>
@@ -73,7 +82,7 @@ A button works only while it is on screen, that is while its menu is open.";
                 Host.Key(KeyCode.Mouse0, words[0] == "press");
                 break;
             case "key":
-                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
+                KeyCode key = rest.Length == 1 && char.IsLetter(rest[0]) ? (KeyCode)Enum.Parse(typeof(KeyCode), rest, true) : throw new FormatException();
                 Host.Key(key, true);
                 Host.Frame(FrameTime);
                 Host.Key(key, false);

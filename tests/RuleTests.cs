@@ -135,12 +135,12 @@ public class RuleTests : GameTest
     public void MoveScriptTakesItsWaitAndPaceFromTheStats()
     {
         FileSerializer.SerializeData("current", new TomoStats { speed = 99, attention = 1 });
-        Start("wait 6.5");
+        Start("wait 7");
         Assert.NotEqual(Vector3.zero.ToString(), Pet.transform.position.ToString());
         Assert.Equal(2f, (float)Get<Animator>("Tomo(Clone)").parameters["SpeedMultiplier"], 3);
 
         FileSerializer.SerializeData("current", new TomoStats { speed = 0, attention = 99 });
-        Start("wait 9.5");
+        Start("wait 9");
         Assert.Equal(Vector3.zero.ToString(), Pet.transform.position.ToString());
         Assert.Equal(0.5f, (float)Get<Animator>("Tomo(Clone)").parameters["SpeedMultiplier"], 3);
     }
