@@ -40,7 +40,6 @@ namespace UnityEngine
             routines.Clear();
             doomed.Clear();
             Resources.assets.Clear();
-            Errors.Clear();
             Input.Clear();
             Quit = false;
             FrameCount = 0;
@@ -149,8 +148,10 @@ namespace UnityEngine
             }
         }
 
+        // Deactivation and destruction stop the script's coroutines too.
         static void Sleep(MonoBehaviour m)
         {
+            routines.RemoveAll(r => ReferenceEquals(r.owner, m));
             if (!m.live)
                 return;
             m.live = false;
@@ -164,15 +165,12 @@ namespace UnityEngine
             if (loading || was == g.activeInHierarchy)
                 return;
             foreach (GameObject o in Tree(g).ToArray())
-                foreach (Component c in o.components.ToArray())
+                foreach (MonoBehaviour m in o.components.OfType<MonoBehaviour>().ToArray())
                 {
-                    if (was && c is MonoBehaviour m)
-                    {
+                    if (was)
                         Sleep(m);
-                        routines.RemoveAll(r => ReferenceEquals(r.owner, m));
-                    }
                     else
-                        Wake(c);
+                        Wake(m);
                 }
         }
 
@@ -202,7 +200,6 @@ namespace UnityEngine
                     Sleep(m);
                     if (m.awoken)
                         Send(m, "OnDestroy");
-                    routines.RemoveAll(r => ReferenceEquals(r.owner, m));
                     behaviours.Remove(m);
                 }
                 c.gameObject.components.Remove(c);

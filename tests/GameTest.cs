@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
         File.Delete(AppDomain.CurrentDomain.BaseDirectory + "PlayerPrefs.txt");
+        Host.Errors.Clear();
         Console.SetOut(output);
     }
 
