@@ -60,8 +60,8 @@ A button works only while it is on screen, that is while its menu is open.";
         string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return;
-        string rest = string.Join(" ", words.Skip(1));
-        switch (words[0].ToLowerInvariant())
+        string verb = words[0].ToLowerInvariant(), rest = string.Join(" ", words.Skip(1));
+        switch (verb)
         {
             case "help":
                 Console.WriteLine(Help);
@@ -79,7 +79,7 @@ A button works only while it is on screen, that is while its menu is open.";
                 break;
             case "press":
             case "release":
-                Host.Key(KeyCode.Mouse0, words[0] == "press");
+                Host.Key(KeyCode.Mouse0, verb == "press");
                 break;
             case "key":
                 KeyCode key = rest.Length == 1 && char.IsLetter(rest[0]) ? (KeyCode)Enum.Parse(typeof(KeyCode), rest, true) : throw new FormatException();
@@ -92,7 +92,7 @@ A button works only while it is on screen, that is while its menu is open.";
                 if (OnScreen(scene, rest))
                 {
                     ButtonMaterialAnimator outline = scene.Buttons[rest].Object.GetComponent<ButtonMaterialAnimator>();
-                    if (words[0] == "hover")
+                    if (verb == "hover")
                         outline.AddOutline();
                     else
                         outline.RemoveOutline();
@@ -115,7 +115,7 @@ A button works only while it is on screen, that is while its menu is open.";
                 {
                     scene.Buttons[line.Trim()].Click();
                     // Exit quits after a short wait in real time.
-                    for (int i = 0; i < 600 && words[0] == "quit" && !Host.Quit; i++)
+                    for (int i = 0; i < 600 && verb == "quit" && !Host.Quit; i++)
                         Host.Frame(FrameTime);
                 }
                 break;

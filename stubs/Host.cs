@@ -23,7 +23,7 @@ namespace UnityEngine
         public static bool Quit;
         /// <summary>Every exception a script threw, as the console printed it.</summary>
         public static readonly List<Exception> Errors = new();
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
 
         public static IEnumerable<GameObject> Objects => objects.ToArray();
         public static void AddResource(string folder, Object asset) => Resources.assets.Add((folder, asset));
