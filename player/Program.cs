@@ -99,16 +99,16 @@ A button works only while it is on screen, that is while its menu is open.";
                 }
                 break;
             case "volume":
-                if (scene.Sliders.TryGetValue(words[1], out Slider slider) && !slider.gameObject.activeInHierarchy)
+                if (!scene.Sliders.TryGetValue(words[1], out Slider slider))
+                    Console.WriteLine("no slider " + words[1]);
+                else if (!slider.gameObject.activeInHierarchy)
                     Console.WriteLine("the Volume menu is closed");
-                else if (slider)
+                else
                 {
                     slider.value = Number(words[2]);
                     scene.Mixer.GetFloat(words[1], out float level);
                     Console.WriteLine($"{words[1]} volume {slider.value:0.00}: {level:0.0} dB");
                 }
-                else
-                    Console.WriteLine("no slider " + words[1]);
                 break;
             default:
                 if (OnScreen(scene, line.Trim()))

@@ -101,12 +101,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
-    public class Behaviour : Component
-    {
-        [SerializeField] private bool m_Enabled = true;
-
-        public bool enabled => m_Enabled;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
