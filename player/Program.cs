@@ -86,6 +86,9 @@ A button works only while it is on screen, that is while its menu is open.";
                 Host.Key(key, true);
                 Host.Frame(FrameTime);
                 Host.Key(key, false);
+                // The host's message pump: lets Windows Forms take down a closed dialog's window.
+                if (Environment.GetEnvironmentVariable("DISPLAY") != null)
+                    System.Windows.Forms.Application.DoEvents();
                 break;
             case "hover":
             case "leave":
