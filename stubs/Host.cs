@@ -141,7 +141,7 @@ namespace UnityEngine
                 m.lateUpdate = Message(m, "LateUpdate");
                 Send(m, "Awake");
             }
-            if (!m.live && !m.destroyed && m.gameObject.activeInHierarchy)
+            if (!m.live && m.gameObject.activeInHierarchy)
             {
                 m.live = true;
                 Send(m, "OnEnable");
