@@ -19,6 +19,11 @@ public class ButtonMaterialAnimator : MonoBehaviour
         // material.
         buttonImage.material = new Material(buttonImage.material);
     }
+    private void OnDestroy()
+    {
+        // The copy made in Awake belongs to this button alone.
+        if (buttonImage) { Destroy(buttonImage.material); }
+    }
     private void Update()
     {
         if (!buttonImage) { return; }

@@ -45,6 +45,11 @@ public class DayManager : MonoBehaviour
         _event.OnTomoDeath += DayReset;
     }
 
+    private void OnDestroy()
+    {
+        _event.OnTomoDeath -= DayReset;
+    }
+
     void DayReset()
     {
         _daysPassed = 0;

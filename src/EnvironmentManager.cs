@@ -31,6 +31,12 @@ public class EnvironmentManager : MonoBehaviour
         events.OnRoomScrolled += ScrollRoom;
     }
 
+    private void OnDestroy()
+    {
+        // The event manager outlives the scene, so a destroyed manager must not hear scrolls.
+        events.OnRoomScrolled -= ScrollRoom;
+    }
+
     private void ScrollRoom(bool forward)
     {
         if (forward)

@@ -70,7 +70,7 @@ public static class FileSerializer
         TomoStats read = new();
         string[] lines = File.ReadAllLines(_path + "/" + name + ".tomo");
 
-        if (lines.Length == 0)
+        if (lines.Length < 14)
         {
             read.unassigned = true;
             return read;

@@ -33,6 +33,8 @@ public class HatManager : MonoBehaviour
     {
         currentHatIndex += value ? 1 : -1;
 
+        // The sprite SetHat made for the previous hat goes before the next one is made.
+        Destroy(renderer.sprite);
         SetHat();
     }
 

@@ -27,12 +27,6 @@ public class MoveScript : MonoBehaviour
 
     void Awake()
     {
-        // Subscribed in Awake and removed in OnDisable, so re-enabling the component does not
-        // subscribe again.
-        _event.OnTomoSpawned += OnSpawnEvent;
-        _event.OnTomoDeath += OnDeathEvent;
-        _event.OnStatsGenerated += AssignStats;
-
         _animator = GetComponent<Animator>();
         _spawnTimer = 6f;
         OnSpawnEvent();
@@ -56,6 +50,14 @@ public class MoveScript : MonoBehaviour
 
         // The parameter name must match the Animator controller.
         _animator.SetFloat("SpeedMultiplier", _speedModifier);
+    }
+
+    // Subscribed in OnEnable and removed in OnDisable, so a re-enabled pet still hears its events.
+    private void OnEnable()
+    {
+        _event.OnTomoSpawned += OnSpawnEvent;
+        _event.OnTomoDeath += OnDeathEvent;
+        _event.OnStatsGenerated += AssignStats;
     }
 
     private void OnDisable()

@@ -64,6 +64,13 @@ public class TomoGenerator : MonoBehaviour
         events.OnTomoLoaded += LoadTomo;
         events.OnTomoDeath += DeleteCurrentTomo;
     }
+    private void OnDestroy()
+    {
+        events.OnTomoSpawned -= GenerateRandomTomo;
+        events.OnTomoSaved -= SaveTomo;
+        events.OnTomoLoaded -= LoadTomo;
+        events.OnTomoDeath -= DeleteCurrentTomo;
+    }
     private void Start()
     {
         // With no save file on disk, nothing spawns here; a pet appears only after OnTomoSpawned.

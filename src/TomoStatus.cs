@@ -45,6 +45,10 @@ public class TomoStatus : MonoBehaviour
 
         _events.OnTomoDeath -= DeSubscribe;
     }
+    private void OnDestroy()
+    {
+        DeSubscribe();
+    }
     public void Feed()
     {
         // Food is accepted only while hungry; otherwise the refuse sound plays.

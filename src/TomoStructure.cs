@@ -71,4 +71,9 @@ public class TomoStructure : MonoBehaviour
         Destroy(gameObject, 2f);
         animator.SetTrigger("Kill");
     }
+
+    private void OnDestroy()
+    {
+        events.OnTomoDeath -= Kill;
+    }
 }

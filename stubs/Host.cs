@@ -34,7 +34,8 @@ namespace UnityEngine
         public static void Load(Action build)
         {
             foreach (GameObject g in objects)
-                g.destroyed = true;
+                foreach (Object o in g.components.Prepend<Object>(g))
+                    o.destroyed = true;
             objects.Clear();
             behaviours.Clear();
             routines.Clear();

@@ -35,6 +35,10 @@ public class JobTests : GameTest
         Assert.Contains("play ambiance Garden", output);
         Assert.Equal("#2B2E5C", Get<Renderer>("Background").sharedMaterials[0].colors["_color1"].ToString());
         Assert.Equal("DAY 3", Text("DayText"));
+
+        Object.Instantiate(Find("AudioManager"), null);
+        Run("wait 0.1");
+        Assert.Null(Find("AudioManager(Clone)"));
     }
 
     [Fact]
@@ -152,6 +156,11 @@ public class JobTests : GameTest
 
         Start();
         Assert.Equal("Garden wall", Texture("LeftWall"));
+
+        Object.Destroy(Find("Room"));
+        Run(Open("Room"));
+        Assert.DoesNotContain("ambiance", Run("room next"));
+        Assert.Equal("rom:001", Settings(1));
     }
 
     [Fact]
@@ -237,6 +246,14 @@ public class JobTests : GameTest
         Vector3 screen = Camera.main.WorldToScreenPoint(stopped);
         Assert.Equal(screen.ToString(), Position("Bubbles"));
         Assert.Equal((screen + Vector3.up * 60f).ToString(), Position("Circle"));
+
+        FileSerializer.SerializeData("current", new TomoStats { speed = 99, attention = 1 });
+        Start(Open("System"));
+        GameObject pet = Pet.gameObject;
+        pet.SetActive(false);
+        pet.SetActive(true);
+        Run("wait 4", "kill", "wait 1.9");
+        Assert.Equal(Vector3.zero.ToString(), pet.transform.position.ToString());
     }
 
     [Fact]
