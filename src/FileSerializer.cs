@@ -14,7 +14,7 @@ public static class FileSerializer
         Directory.CreateDirectory(_datPath);
         // Pads the count to ten digits, so 42 is written as "0000000042". uint.MaxValue has ten
         // digits, so no value needs more, and ReadDays reads back exactly ten characters.
-        string[] qually =
+        string[] lines =
         {
             i < 10 ? "000000000" + i :
             i < 100 ? "00000000" + i :
@@ -27,16 +27,14 @@ public static class FileSerializer
             i < 1000000000 ? "0" + i :
             i.ToString()
         };
-        File.WriteAllLines(_datPath + "/days.td", qually);
+        File.WriteAllLines(_datPath + "/days.td", lines);
     }
 
     public static uint ReadDays()
     {
         // Only the first ten characters of the first line are read. A missing file or a shorter
         // line throws here.
-        uint result = uint.Parse(File.ReadAllLines(_datPath + "/days.td")[0].Substring(0, 10));
-
-        return result;
+        return uint.Parse(File.ReadAllLines(_datPath + "/days.td")[0].Substring(0, 10));
     }
 
     public static void SerializeData(string name, TomoStats stats)
@@ -45,7 +43,7 @@ public static class FileSerializer
         // Each line is a four-character tag followed by either a three-digit number or six hex RGB
         // digits. ReadData picks fields by line position, not by tag, so this order must not
         // change.
-        string[] qually =
+        string[] lines =
         {
             "spd:" + stats.speed.ToString("000"),
             "att:" + stats.attention.ToString("000"),
@@ -62,7 +60,7 @@ public static class FileSerializer
             "mth:" + stats.mouthIndex.ToString("000"),
             "flw:" + stats.flowerIndex.ToString("000")
         };
-        File.WriteAllLines(_path + "/" + name + ".tomo", qually);
+        File.WriteAllLines(_path + "/" + name + ".tomo", lines);
     }
 
     public static TomoStats ReadData(string name)
@@ -76,30 +74,29 @@ public static class FileSerializer
             return read;
         }
 
-        // modifier skips the tag and modifier1 is the field width. For example, "spd:042" gives
-        // Substring(4, 3) = "042", which parses to 42.
-        int modifier = 4;
-        int modifier1 = 3;
+        // For example, "spd:042" gives Substring(4, 3) = "042", which parses to 42.
+        int tagLength = 4;
+        int fieldWidth = 3;
 
         // The bool result is not checked, so a malformed colour does not stop the load.
-        ColorUtility.TryParseHtmlString("#" + lines[4].Substring(modifier, 6), out Color topResult);
-        ColorUtility.TryParseHtmlString("#" + lines[5].Substring(modifier, 6), out Color bottomResult);
-        ColorUtility.TryParseHtmlString("#" + lines[6].Substring(modifier, 6), out Color highlightResult);
+        ColorUtility.TryParseHtmlString("#" + lines[4].Substring(tagLength, 6), out Color topResult);
+        ColorUtility.TryParseHtmlString("#" + lines[5].Substring(tagLength, 6), out Color bottomResult);
+        ColorUtility.TryParseHtmlString("#" + lines[6].Substring(tagLength, 6), out Color highlightResult);
 
-        read.speed = int.Parse(lines[0].Substring(modifier, modifier1));
-        read.attention = int.Parse(lines[1].Substring(modifier, modifier1));
-        read.intelligence = int.Parse(lines[2].Substring(modifier, modifier1));
-        read.friendliness = int.Parse(lines[3].Substring(modifier, modifier1));
+        read.speed = int.Parse(lines[0].Substring(tagLength, fieldWidth));
+        read.attention = int.Parse(lines[1].Substring(tagLength, fieldWidth));
+        read.intelligence = int.Parse(lines[2].Substring(tagLength, fieldWidth));
+        read.friendliness = int.Parse(lines[3].Substring(tagLength, fieldWidth));
         read.topColor = topResult;
         read.bottomColor = bottomResult;
         read.highlightColor = highlightResult;
-        read.headIndex = int.Parse(lines[7].Substring(modifier, modifier1));
-        read.bodyIndex = int.Parse(lines[8].Substring(modifier, modifier1));
-        read.handsIndex = int.Parse(lines[9].Substring(modifier, modifier1));
-        read.feetIndex = int.Parse(lines[10].Substring(modifier, modifier1));
-        read.eyesIndex = int.Parse(lines[11].Substring(modifier, modifier1));
-        read.mouthIndex = int.Parse(lines[12].Substring(modifier, modifier1));
-        read.flowerIndex = int.Parse(lines[13].Substring(modifier, modifier1));
+        read.headIndex = int.Parse(lines[7].Substring(tagLength, fieldWidth));
+        read.bodyIndex = int.Parse(lines[8].Substring(tagLength, fieldWidth));
+        read.handsIndex = int.Parse(lines[9].Substring(tagLength, fieldWidth));
+        read.feetIndex = int.Parse(lines[10].Substring(tagLength, fieldWidth));
+        read.eyesIndex = int.Parse(lines[11].Substring(tagLength, fieldWidth));
+        read.mouthIndex = int.Parse(lines[12].Substring(tagLength, fieldWidth));
+        read.flowerIndex = int.Parse(lines[13].Substring(tagLength, fieldWidth));
 
         return read;
     }
@@ -109,13 +106,13 @@ public static class FileSerializer
         Directory.CreateDirectory(_datPath);
         // This uses the same tag layout as the pet file. ReadSettings expects the order hat, room,
         // background.
-        string[] qually =
+        string[] lines =
         {
             "hat:" + events.currentHat.ToString("000"),
             "rom:" + events.currentRoom.ToString("000"),
             "bgc:" + events.currentBackground.ToString("000")
         };
-        File.WriteAllLines(_datPath + "/settings.td", qually);
+        File.WriteAllLines(_datPath + "/settings.td", lines);
     }
 
     public static void ReadSettings(EventManager events)
@@ -137,10 +134,10 @@ public static class FileSerializer
         if (lines.Length == 0)
             return;
 
-        int modifier = 4;
+        int tagLength = 4;
 
-        events.currentHat = int.Parse(lines[0].Substring(modifier));
-        events.currentRoom = int.Parse(lines[1].Substring(modifier));
-        events.currentBackground = int.Parse(lines[2].Substring(modifier));
+        events.currentHat = int.Parse(lines[0].Substring(tagLength));
+        events.currentRoom = int.Parse(lines[1].Substring(tagLength));
+        events.currentBackground = int.Parse(lines[2].Substring(tagLength));
     }
 }
