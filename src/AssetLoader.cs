@@ -224,55 +224,55 @@ public class AssetLoader : ScriptableObject
 	{
 		// Runs on every getter call. The Contains check keeps reloaded assets from being added
 		// twice.
-		GameObject[] gos = Resources.LoadAll<GameObject>(path);
+		GameObject[] loadedModels = Resources.LoadAll<GameObject>(path);
 
-		for (int i = 0; i < gos.Length; i++)
+		for (int i = 0; i < loadedModels.Length; i++)
 		{
 			if (models.TryGetValue(path, out List<GameObject> modelList))
 			{
-				if (!modelList.Contains(gos[i]))
-					modelList.Add(gos[i]);
+				if (!modelList.Contains(loadedModels[i]))
+					modelList.Add(loadedModels[i]);
 			}
 			else
 			{
 				// A path's list is created only when its first asset is found.
-				models.Add(path, new List<GameObject> { gos[i] });
+				models.Add(path, new List<GameObject> { loadedModels[i] });
 			}
 		}
 	}
 
 	void GetTexturesFromPath(string path)
 	{
-		Texture2D[] texts = Resources.LoadAll<Texture2D>(path);
+		Texture2D[] loadedTextures = Resources.LoadAll<Texture2D>(path);
 
-		for (int i = 0; i < texts.Length; i++)
+		for (int i = 0; i < loadedTextures.Length; i++)
 		{
 			if (textures.TryGetValue(path, out List<Texture2D> textureList))
 			{
-				if (!textureList.Contains(texts[i]))
-					textureList.Add(texts[i]);
+				if (!textureList.Contains(loadedTextures[i]))
+					textureList.Add(loadedTextures[i]);
 			}
 			else
 			{
-				textures.Add(path, new List<Texture2D> { texts[i] });
+				textures.Add(path, new List<Texture2D> { loadedTextures[i] });
 			}
 		}
 	}
 	
 	void GetRoomsFromPath(string path)
 	{
-		RoomAsset[] rooms1 = Resources.LoadAll<RoomAsset>(path);
+		RoomAsset[] loadedRooms = Resources.LoadAll<RoomAsset>(path);
 
-		for (int i = 0; i < rooms1.Length; i++)
+		for (int i = 0; i < loadedRooms.Length; i++)
 		{
 			if (rooms.TryGetValue(path, out List<RoomAsset> roomList))
 			{
-				if (!roomList.Contains(rooms1[i]))
-					roomList.Add(rooms1[i]);
+				if (!roomList.Contains(loadedRooms[i]))
+					roomList.Add(loadedRooms[i]);
 			}
 			else
 			{
-				rooms.Add(path, new List<RoomAsset> { rooms1[i] });
+				rooms.Add(path, new List<RoomAsset> { loadedRooms[i] });
 			}
 		}
 	}
