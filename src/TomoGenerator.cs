@@ -127,7 +127,7 @@ public class TomoGenerator : MonoBehaviour
     {
         // bodyColors and highLightColors must be non-empty, because Random.Range(0, Count) is used
         // as an index.
-        TomoStats stats = new TomoStats
+        return new TomoStats
         {
             speed = UnityEngine.Random.Range(1, 100),
             attention = UnityEngine.Random.Range(1, 100),
@@ -147,8 +147,6 @@ public class TomoGenerator : MonoBehaviour
             mouthIndex = assetLoader.GetRandomTextureIndex(AssetLoader.TextureTypes.Mouth),
             flowerIndex = assetLoader.GetRandomTextureIndex(AssetLoader.TextureTypes.Flower),
         };
-
-        return stats;
     }
     private void GenerateTomo(TomoStats stats)
     {
@@ -225,15 +223,13 @@ public class TomoGenerator : MonoBehaviour
     {
         foreach (BodyMaterial material in part.bodyMaterials)
         {
-            BodyMaterial m = material;
-
             // The first material whose name contains the type name is used. If none matches, slot
             // 0 is used.
             int materialIndex = 0;
 
             for (int i = 0; i < model.materials.Length; i++)
             {
-                if (!model.materials[i].name.Contains(m.type.ToString())) { continue; }
+                if (!model.materials[i].name.Contains(material.type.ToString())) { continue; }
 
                 materialIndex = i;
                 break;
@@ -243,18 +239,18 @@ public class TomoGenerator : MonoBehaviour
 
             Material mat = model.materials[materialIndex];
 
-            if (m.hasTextures)
+            if (material.hasTextures)
             {
-                switch (m.type)
+                switch (material.type)
                 {
                     case AssetLoader.TextureTypes.Eyes:
-                        TextureMaterial(stats.eyesIndex, m.type, mat);
+                        TextureMaterial(stats.eyesIndex, material.type, mat);
                         break;
                     case AssetLoader.TextureTypes.Mouth:
-                        TextureMaterial(stats.mouthIndex, m.type, mat);
+                        TextureMaterial(stats.mouthIndex, material.type, mat);
                         break;
                     case AssetLoader.TextureTypes.Flower:
-                        TextureMaterial(stats.flowerIndex, m.type, mat);
+                        TextureMaterial(stats.flowerIndex, material.type, mat);
                         break;
                     default:
                         break;
@@ -264,7 +260,7 @@ public class TomoGenerator : MonoBehaviour
             {
                 // gradientPosition 0 gives topColor and 1 gives bottomColor. For example, 0.25 is
                 // a quarter of the way toward the bottom colour.
-                mat.color = Color.Lerp(stats.topColor, stats.bottomColor, m.gradientPosition);
+                mat.color = Color.Lerp(stats.topColor, stats.bottomColor, material.gradientPosition);
                 // The material's shader must have a "_HighlightColor" property.
                 mat.SetColor("_HighlightColor", stats.highlightColor);
             }

@@ -77,8 +77,8 @@ public class TomoStatus : MonoBehaviour
         {
             _thirst = _thirstMax;
 
-            GameObject yshi = Instantiate(drankAnim, animPos.transform.position, Quaternion.identity);
-            yshi.transform.SetParent(animPos.transform);
+            GameObject drankEffect = Instantiate(drankAnim, animPos.transform.position, Quaternion.identity);
+            drankEffect.transform.SetParent(animPos.transform);
 
             _events.PublishOnNoLongerThirsty();
 
