@@ -20,7 +20,7 @@ public class EnvironmentMenu : MonoBehaviour
     /// </summary>
     public void ScroolRoom(bool forward)
     {
-        events.PublishOnRoomScrolledUp(forward);
+        events.PublishOnRoomScrolled(forward);
         SetNameText();
     }
 

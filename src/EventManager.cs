@@ -78,7 +78,7 @@ public class EventManager : ScriptableObject
 	/// <summary>
 	/// The bool is passed straight through; subscribers decide what it means.
 	/// </summary>
-	public void PublishOnRoomScrolledUp(bool value) => OnRoomScrolled?.Invoke(value);
+	public void PublishOnRoomScrolled(bool value) => OnRoomScrolled?.Invoke(value);
 	
 	public void PublishHatScrolled(bool value) => OnHatScrolled?.Invoke(value);
 
